@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum Ressource { NONE, YellowBalls, BlueBalls, RedBalls };
-
 // To add a new IInteractionObject, simply extend this class and override the Interact(PlayerController sender) and Active() methods.
 public class GenericComplexIObject : IInteractionObject {
     // Stuff interactables have in common

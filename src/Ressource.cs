@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// None is listed first, so it is the default value for unset fields.
+/// NONE is listed first, so it is the default value for unset fields.
 /// </summary>
 public enum Ressource
 {
-    None,
+    NONE,
     RedBalls,
     BlueBalls,
     YellowBalls
