@@ -31,10 +31,8 @@ public class FloorScript : MonoBehaviour {
     }
 
     void Pulse() {
-        // Pulse only shows when the timer has just wrapped (under 0.01 s), so a pulse mid-fade
-        // does not snap the color back.
-        if (timePassed < 0.01f) {
-            sRenderer.color = PulseColor;
-        }
+        // A pulse shows PulseColor and restarts the fade back to the normal color.
+        timePassed = 0.0f;
+        sRenderer.color = PulseColor;
     }
 }

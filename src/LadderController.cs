@@ -8,6 +8,7 @@ public class LadderController : MonoBehaviour {
 	void Start () {
         MeshRenderer r = GetComponent<MeshRenderer>();
         r.sortingLayerName = SortingLayer;
+        r.sortingOrder = SortingInLayer;
     }
 	
 	void OnTriggerEnter2D(Collider2D collider) {
