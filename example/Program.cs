@@ -142,8 +142,9 @@ public static class Game
     {
         var heart = Make("StatusManager").AddComponent<StatusManager>();
         heart.AS = heart.gameObject.AddComponent<AudioSource>();
+        heart.PulseFrequencyPerSecond = 60;
         var game = Make("GameController").AddComponent<GameController>();
-        game.RequiredBeatsToWin = 120;
+        game.RequiredBeatsToWin = 60;
         game.PulsesToMiss = 10;
         game.NextScene = "menu";
         game.GameOverScene = "gameover";
@@ -153,7 +154,7 @@ public static class Game
         floor.AddComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f);
         var pulsing = floor.AddComponent<FloorScript>();
         pulsing.PulseColor = new Color(1, 0.2f, 0.2f);
-        pulsing.regeneratingTime = 0.6f;
+        pulsing.regeneratingTime = 1.2f;
         BoxCollider2D upper = Box(Make("UpperFloor", 9, 3.75f, "ground"), 10, 0.5f, false);
         LadderController ladderA = Ladder("LadderA", 5, upper), ladderB = Ladder("LadderB", 13, upper);
         Player("", -9.5f);

@@ -24,10 +24,15 @@ public class HeartbeatTests
         for (int i = 0; i < 90; i++) Engine.Step(0.02f);
         Assert.Equal((3, 0), (pulses, missed));
         for (int i = 0; i < 60; i++) Engine.Step(0.02f);
+        Assert.False(heart.AS.isPlaying);
         int before = pulses;
         for (int i = 0; i < 160; i++) Engine.Step(0.02f);
         Assert.Equal(before, pulses);
         Assert.True(missed >= 6);
         Assert.True(heart.AS.isPlaying);
+        machine.Interact(null);
+        for (int i = 0; i < 30; i++) Engine.Step(0.02f);
+        Assert.Equal(before + 1, pulses);
+        Assert.False(heart.AS.isPlaying);
     }
 }
