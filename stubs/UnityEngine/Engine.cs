@@ -152,8 +152,8 @@ namespace UnityEngine
                 rb.velocity.y -= Gravity * rb.gravityScale * dt;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 var touching = new List<Collider2D>();
-                foreach (Collider2D c in body is null ? new List<Collider2D>() : colliders) {
-                    if (!c.isTrigger && c.GetComponent<Rigidbody2D>() == null && !ignored.Contains((body, c))
+                foreach (Collider2D c in colliders) {
+                    if (body is not null && !c.isTrigger && c.GetComponent<Rigidbody2D>() == null && !ignored.Contains((body, c))
                         && from >= c.Max.y - Skin && body.Min.y < c.Max.y && body.Min.x < c.Max.x && body.Max.x > c.Min.x) {
                         rb.transform.position += new Vector3(0, c.Max.y - body.Min.y, 0);
                         rb.velocity.y = Math.Max(rb.velocity.y, 0);
