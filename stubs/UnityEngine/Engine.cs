@@ -146,6 +146,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider2D> colliders = Engine.Live<Collider2D>();
+            var onBodies = colliders.Where(c => c.GetComponent<Rigidbody2D>() != null).ToHashSet();
             foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>()) {
                 Collider2D body = rb.GetComponents<Collider2D>().FirstOrDefault(c => !c.isTrigger);
                 float from = Math.Max(rb.bottom, body is null ? 0 : body.Min.y);
@@ -153,7 +154,7 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 var touching = new List<Collider2D>();
                 foreach (Collider2D c in colliders) {
-                    if (body is not null && !c.isTrigger && c.GetComponent<Rigidbody2D>() == null && !ignored.Contains((body, c))
+                    if (body is not null && !c.isTrigger && !onBodies.Contains(c) && !ignored.Contains((body, c))
                         && from >= c.Max.y - Skin && body.Min.y < c.Max.y && body.Min.x < c.Max.x && body.Max.x > c.Min.x) {
                         rb.transform.position += new Vector3(0, c.Max.y - body.Min.y, 0);
                         rb.velocity.y = Math.Max(rb.velocity.y, 0);
@@ -173,7 +174,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++) {
                     Collider2D a = colliders[i], b = colliders[j];
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b)
-                        && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null)) {
+                        && (onBodies.Contains(a) || onBodies.Contains(b))) {
                         now.Add((a, b));
                     }
                 }
