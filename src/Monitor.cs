@@ -18,10 +18,9 @@ public class Monitor : MonoBehaviour {
 
     public void OnTriggerStay2D(Collider2D collision) {
         MonitorDot mDot = collision.GetComponent<MonitorDot>();
-        // A collider without a MonitorDot makes mDot null. The exception is logged, and the code
-        // goes on to use mDot.
+        // A collider without a MonitorDot is no dot and is left alone.
         try {
-            if (mDot.Handled) {
+            if (mDot == null || mDot.Handled) {
                 return;
             } else {
                 mDot.Handled = true;

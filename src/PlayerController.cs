@@ -114,15 +114,15 @@ public class PlayerController : MonoBehaviour {
 
     public void SetLadder(bool b1) {
         onLadder = b1;
-        // ladderSafe keeps a repeat enter from saving the zeroed gravity as the default. Any false
-        // call restores the saved gravity.
+        // ladderSafe keeps a repeat enter, such as a second overlapping ladder, from saving the
+        // zeroed gravity as the default. Any false call restores the saved gravity.
         if (b1 && !ladderSafe) {
             print("ladder enter");
             ladderSafe = true;
             GetComponent<Animator>().SetBool("onladder", true);
             defaultGravityScale = rb.gravityScale;
             rb.gravityScale = 0;
-        } else {
+        } else if (!b1) {
             print("ladder exit");
             GetComponent<Animator>().SetBool("onladder", false);
             rb.gravityScale = defaultGravityScale;

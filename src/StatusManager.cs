@@ -44,6 +44,7 @@ public class StatusManager : MonoBehaviour
         else if (_this != this)
         {
             Destroy(_this);
+            _this = this;
         }
 
         // Handlers are attached in Awake so the events are never null when PulseUpdate raises
@@ -135,9 +136,8 @@ public class StatusManager : MonoBehaviour
     bool CheckRequirement()
     {
 
-        // The first factor reduces to 60, so the pulse is 60 times the beats in the window; e.g. 2
-        // beats gives 120.
-        int currentBeat = (int)(UpdateFrequencyInSeconds*(60d/UpdateFrequencyInSeconds))*beats;
+        // Beats per minute from the beats in the window; e.g. 4 beats in 2 seconds gives 120.
+        int currentBeat = (int)((60d/UpdateFrequencyInSeconds)*beats);
         if (currentBeat >= ReqPulse - PulseTolerance && currentBeat <= ReqPulse+PulseTolerance)
             return true;
 

@@ -127,6 +127,14 @@ public class JobTests
         Play("20 Horizontal2=1", "50");
         Assert.Equal(5, two.transform.position.y, 2);
         Assert.Equal(1, two.GetComponent<Rigidbody2D>().gravityScale);
+
+        // A second ladder overlapping the first keeps the player on the ladder.
+        Game.Load("heart");
+        two = Find<PlayerController>("Player2");
+        UnityEngine.Object.Instantiate(Find<LadderController>("LadderA").gameObject, null, false).transform.position = new Vector3(5.4f, 2.05f, 0);
+        Play("85 Horizontal2=1");
+        Assert.Equal(0, two.GetComponent<Rigidbody2D>().gravityScale);
+        Assert.True(two.GetComponent<Animator>().GetBool("onladder"));
     }
 
     [Fact]
@@ -246,6 +254,15 @@ public class JobTests
         Assert.InRange(frames, 160, 162);
         Assert.True(Find<Monitor>("Monitor").aS.isPlaying);
         Assert.True(high >= 0.4f && low <= -0.15f && before == MonitorDot.ECDTarget.BASE);
+
+        // Another body in the monitor's trigger is no dot and starts no trace.
+        int count = Engine.Live<MonitorDot>().Count;
+        var stray = new GameObject("Stray");
+        stray.transform.position = new Vector3(-4, 9, 0);
+        stray.AddComponent<Rigidbody2D>().gravityScale = 0;
+        stray.AddComponent<CircleCollider2D>().radius = 0.1f;
+        Play("5");
+        Assert.Equal(count, Engine.Live<MonitorDot>().Count);
     }
 
     [Fact]
