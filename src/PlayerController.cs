@@ -112,17 +112,17 @@ public class PlayerController : MonoBehaviour {
         }
     }
 
-    public void SetLadder(bool b1) {
-        onLadder = b1;
+    public void SetLadder(bool enter) {
+        onLadder = enter;
         // ladderSafe keeps a repeat enter, such as a second overlapping ladder, from saving the
         // zeroed gravity as the default. Any false call restores the saved gravity.
-        if (b1 && !ladderSafe) {
+        if (enter && !ladderSafe) {
             print("ladder enter");
             ladderSafe = true;
             GetComponent<Animator>().SetBool("onladder", true);
             defaultGravityScale = rb.gravityScale;
             rb.gravityScale = 0;
-        } else if (!b1) {
+        } else if (!enter) {
             print("ladder exit");
             GetComponent<Animator>().SetBool("onladder", false);
             rb.gravityScale = defaultGravityScale;

@@ -61,43 +61,43 @@ public class PulsingSpotlight : MonoBehaviour {
         float cMax;
         float cMin;
         float cReg;
-        Color cCN1;
-        Color cCn2;
+        Color cColor1;
+        Color cColor2;
 
         switch (Status) {
             case State.Normal:
                 cMax = cMaxIntensityNormal;
                 cMin = cMinIntensityNormal;
                 cReg = cRegenerationNormal;
-                cCN1 = cColorNormal1;
-                cCn2 = cColorNormal2;
+                cColor1 = cColorNormal1;
+                cColor2 = cColorNormal2;
                 break;
             case State.SinglePulse:
                 cMax = cMaxIntensityLastPulse;
                 cMin = cMinIntensityLastPulse;
                 cReg = cRegenerationLastPulse;
-                cCN1 = cColorLastPulse1;
-                cCn2 = cColorLastPulse2;
+                cColor1 = cColorLastPulse1;
+                cColor2 = cColorLastPulse2;
                 break;
             case State.FadeToDeath:
                 cMax = cMaxIntensityDeath;
                 cMin = cMinIntensityDeath;
                 cReg = cRegenerationDeath;
-                cCN1 = cColorDeath1;
-                cCn2 = cColorDeath2;
+                cColor1 = cColorDeath1;
+                cColor2 = cColorDeath2;
                 break;
             default:
                 cMax = cMaxIntensityNormal;
                 cMin = cMinIntensityNormal;
                 cReg = cRegenerationNormal;
-                cCN1 = cColorNormal1;
-                cCn2 = cColorNormal2;
+                cColor1 = cColorNormal1;
+                cColor2 = cColorNormal2;
                 break;
         }
 
         // Intensity fades from max to min over each period, with color blending alongside it.
         _light.intensity = Mathf.Lerp(cMax, cMin, cTimePassed/cReg);
-        _light.color = Color.Lerp(cCN1, cCn2, cTimePassed/cReg);
+        _light.color = Color.Lerp(cColor1, cColor2, cTimePassed/cReg);
 
         // Any inactive machine moves the light one stage toward Dead. It moves at once from
         // Normal, then only after a full period in each later stage. All machines active brings it
