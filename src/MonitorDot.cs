@@ -53,7 +53,7 @@ public class MonitorDot : MonoBehaviour {
             transform.localRotation = Quaternion.Euler(0, 0, 70);
             // With targetPeak -0.15, InverseLerp(0, -0.15, 0.7) clamps to 0, so this leg runs at
             // original_speed.
-            speed = original_speed + Mathf.InverseLerp(0, targetPeak, 0.7f);;
+            speed = original_speed + Mathf.InverseLerp(0, targetPeak, 0.7f);
             direction = ECDTarget.BASE;
             targetPeak = 0;
         } else if (direction == ECDTarget.BASE && transform.localPosition.y >= targetPeak) {

@@ -45,7 +45,7 @@ public class TutorialScript : MonoBehaviour
         }
 
         // The audio object's active state marks that the main game has started, so this runs once.
-        if(global::StatusManager.Instance.CheckMachines()&& !AS.gameObject.activeSelf)
+        if(StatusManager.Instance.CheckMachines()&& !AS.gameObject.activeSelf)
         {
             AS.gameObject.SetActive(true);
             GameController.gameObject.SetActive(true);
