@@ -6,7 +6,7 @@ using Xunit;
 public class HeartbeatTests
 {
     [Fact]
-    public void J1_PulsesWhileTheMachineRunsAndMissesOnceItStops()
+    public void PulsesWhileTheMachineRunsAndMissesOnceItStops()
     {
         Engine.Clear();
         var heart = new GameObject("StatusManager").AddComponent<StatusManager>();

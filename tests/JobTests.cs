@@ -27,7 +27,7 @@ static class TestScene
 public class JobTests
 {
     [Fact]
-    public void J2_GaugeRunsDownAndActionRefillsIt()
+    public void GaugeRunsDownAndActionRefillsIt()
     {
         Game.Load("heart");
         var gauge = Find<GenericIObject>("Gauge");
@@ -41,7 +41,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_DispenserGivesEmptyHandsOneResourceOfItsKind()
+    public void DispenserGivesEmptyHandsOneResourceOfItsKind()
     {
         Game.Load("heart");
         Play("15 Horizontal=1", "1 action", "2");
@@ -55,7 +55,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_ConsumerTakesOnlyTheRequiredResource()
+    public void ConsumerTakesOnlyTheRequiredResource()
     {
         Game.Load("heart");
         Play("1");
@@ -74,7 +74,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_TwoPlayerMachineRefillsOnceBothPressedSinceTheLastRefill()
+    public void TwoPlayerMachineRefillsOnceBothPressedSinceTheLastRefill()
     {
         Game.Load("heart");
         var machine = Find<GenericComplexIObject>("TwoPlayerMachine");
@@ -94,7 +94,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_DroppedResourceFallsAndIsPickedUpAgain()
+    public void DroppedResourceFallsAndIsPickedUpAgain()
     {
         Game.Load("heart");
         Play("15 Horizontal=1", "1 action", "1 drop", "60");
@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_PlayersWalkJumpAndClimb()
+    public void PlayersWalkJumpAndClimb()
     {
         Game.Load("heart");
         var one = Find<PlayerController>("Player1");
@@ -138,7 +138,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_WinLoadsTheNextSceneAndLosingTheGameOverScene()
+    public void WinLoadsTheNextSceneAndLosingTheGameOverScene()
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_MenuButtonsCancelAndTheKeyComboChangeScene()
+    public void MenuButtonsCancelAndTheKeyComboChangeScene()
     {
         Game.Load("menu");
         Play("click ChangeScene tutorial");
@@ -176,7 +176,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_GameOverTextPicksOneMessageOrKeepsItsText()
+    public void GameOverTextPicksOneMessageOrKeepsItsText()
     {
         Game.Load("gameover");
         var kept = new GameObject("Kept").AddComponent<Text>();
@@ -189,7 +189,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_TutorialUnlocksStepByStep()
+    public void TutorialUnlocksStepByStep()
     {
         Game.Load("tutorial");
         var tutorial = Find<TutorialScript>("Tutorial");
@@ -210,7 +210,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_FloorFlashesOnAPulseAndSpotlightFollowsTheMachines()
+    public void FloorFlashesOnAPulseAndSpotlightFollowsTheMachines()
     {
         Game.Load("heart");
         SpriteRenderer floor = Find<FloorScript>("Floor").GetComponent<SpriteRenderer>();
@@ -229,7 +229,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_MonitorTraceSpikesOnAPulseAndCarriesOver()
+    public void MonitorTraceSpikesOnAPulseAndCarriesOver()
     {
         Game.Load("heart");
         Play("1");
@@ -266,7 +266,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_BabySwingsAndRenderersTakeTheirSorting()
+    public void BabySwingsAndRenderersTakeTheirSorting()
     {
         Game.Load("heart");
         var baby = Find<BabyAnim>("Baby");
